@@ -23,14 +23,16 @@ public class ComponentTrackApplicationAutoMapperProfile : Profile
                 options.MapFrom((s, d) => Newtonsoft.Json.JsonConvert.DeserializeObject<List<double[]>>(s.PolygonData));
             });
         // MemberList.Source makes validation require every DTO property to map somewhere, rather
-        // than every entity property to be filled.
+        // than every entity property to be filled. A PolygonData mapped through a function has no
+        // source member that validation can see, so it is marked as mapped.
         CreateMap<Areas.Dtos.CreateUpdateComponentTrackAreaGroupDto, Areas.ComponentTrackAreaGroup>(MemberList.Source)
             .ForMember(x => x.PolygonData, options =>
             {
                 // A null PolygonData list is written as the JSON text "null", not as a null
                 // string.
                 options.MapFrom((s, d) => Newtonsoft.Json.JsonConvert.SerializeObject(s.PolygonData));
-            });
+            })
+            .ForSourceMember(x => x.PolygonData, options => options.DoNotValidate());
 
         CreateMap<Areas.ComponentTrackArea, Areas.Dtos.ComponentTrackAreaDto>()
             .ForMember(x => x.GroupName, options =>
@@ -47,12 +49,14 @@ public class ComponentTrackApplicationAutoMapperProfile : Profile
             .ForMember(x => x.PolygonData, options =>
             {
                 options.MapFrom((s, d) => Newtonsoft.Json.JsonConvert.SerializeObject(s.PolygonData));
-            });
+            })
+            .ForSourceMember(x => x.PolygonData, options => options.DoNotValidate());
         CreateMap<Areas.Dtos.UpdateComponentTrackAreaDto, Areas.ComponentTrackArea>(MemberList.Source)
             .ForMember(x => x.PolygonData, options =>
             {
                 options.MapFrom((s, d) => Newtonsoft.Json.JsonConvert.SerializeObject(s.PolygonData));
-            });
+            })
+            .ForSourceMember(x => x.PolygonData, options => options.DoNotValidate());
 
         CreateMap<Clients.ComponentTrackClient, Clients.Dtos.ComponentTrackClientDto>()
             .ForMember(x => x.GroupName, options =>

@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Zalvotia.Ics.ComponentTrack;
+
+public class ComponentTrackDomainModule : AbpModule;
+
+public class ComponentTrackApplicationContractsModule : AbpModule;

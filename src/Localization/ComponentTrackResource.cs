@@ -1,0 +1,3 @@
+namespace Zalvotia.Ics.ComponentTrack.Localization;
+
+public class ComponentTrackResource;
