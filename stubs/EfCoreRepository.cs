@@ -1,10 +1,13 @@
 // Stands in for ABP's Volo.Abp.EntityFrameworkCore repository base (package not served here): works on
-// the request's scoped DbContext and saves each insert, update and delete.
+// the request's scoped DbContext, saves each insert, update and delete, then hands
+// EntityChangedEventData<TEntity> to the local event handlers of the same scope.
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Domain.Entities;
+using Volo.Abp.Domain.Entities.Events;
+using Volo.Abp.EventBus;
 
 namespace Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 
@@ -27,21 +30,21 @@ public class EfCoreRepository<TDbContext, TEntity>(IServiceProvider serviceProvi
     public async Task<TEntity> InsertAsync(TEntity entity)
     {
         DbContext.Add(entity);
-        await DbContext.SaveChangesAsync();
+        await SaveAndPublishAsync(entity);
         return entity;
     }
 
     public async Task<TEntity> UpdateAsync(TEntity entity)
     {
         DbContext.Update(entity);
-        await DbContext.SaveChangesAsync();
+        await SaveAndPublishAsync(entity);
         return entity;
     }
 
     public async Task DeleteAsync(TEntity entity)
     {
         DbContext.Remove(entity);
-        await DbContext.SaveChangesAsync();
+        await SaveAndPublishAsync(entity);
     }
 
     public async Task DeleteAsync(Expression<Func<TEntity, bool>> predicate)
@@ -49,6 +52,15 @@ public class EfCoreRepository<TDbContext, TEntity>(IServiceProvider serviceProvi
         foreach (var entity in await DbContext.Set<TEntity>().Where(predicate).ToListAsync())
         {
             await DeleteAsync(entity);
+        }
+    }
+
+    private async Task SaveAndPublishAsync(TEntity entity)
+    {
+        await DbContext.SaveChangesAsync();
+        foreach (var handler in serviceProvider.GetServices<ILocalEventHandler<EntityChangedEventData<TEntity>>>())
+        {
+            await handler.HandleEventAsync(new EntityChangedEventData<TEntity>(entity));
         }
     }
 }

@@ -78,14 +78,47 @@ public class JobTests : HostTests
     }
 
     [Fact]
+    public async Task Tags_are_kept_per_component_and_recount_its_rfids()
+    {
+        var component = Seed(new CpmComponent { Code = "C-1", CpmComponentState = CpmComponentState.ReadyToUse })[0];
+        async Task<int> RfidCountAsync() =>
+            (int)(await CallAsync(Node, "GetComponentList", new { input = new { } }))["items"][0]["rfidCount"];
+
+        var id = (string)(await CallAsync(Node, "Create", new { input = new { code = "T1", componentId = component.Id } }))["id"];
+        await CallAsync(Node, "Create", new { input = new { code = "T2", componentId = component.Id } });
+        Assert.Equal(2, await RfidCountAsync());
+        Assert.Equal("T1", (string)(await CallAsync(Node, "Get", new { id }))["code"]);
+        Assert.Equal(2, (int)(await CallAsync(Node, "GetList", new { }))["totalCount"]);
+
+        await CallAsync(Node, "Update", new { id, input = new { code = "T3", componentId = component.Id } });
+        Assert.Equal(["T2", "T3"], Names(await CallAsync(Node, "GetAllList", new { componentId = component.Id }), "code").Order());
+        await CallAsync(Node, "Delete", new { id });
+        Assert.Equal(1, await RfidCountAsync());
+        Assert.Empty((await CallAsync(Node, "GetAllList", new { componentId = UnknownId }))["items"].AsArray());
+    }
+
+    [Fact]
+    public async Task A_tag_code_in_use_is_refused_and_not_stored()
+    {
+        var component = Seed(new CpmComponent { Code = "C-1" })[0];
+        var id = (string)(await CallAsync(Node, "Create", new { input = new { code = "T1", componentId = component.Id } }))["id"];
+        await CallAsync(Node, "Update", new { id, input = new { code = "T1", componentId = component.Id } });
+
+        var refused = await CallAsync(Node, "Create", new { input = new { code = "T1", componentId = component.Id } }, HttpStatusCode.BadRequest);
+        Assert.Contains("T1", (string)refused["error"]["message"]);
+        Assert.Equal(["T1"], Names(await CallAsync(Node, "GetAllList", new { componentId = component.Id }), "code"));
+    }
+
+    [Fact]
     public async Task Components_offered_for_tagging_are_ready_filtered_and_named()
     {
         var project = Seed(new ProjectInfo { Name = "Bridge" })[0];
         var ready = CpmComponentState.ReadyToUse;
-        Seed(
-            new CpmComponent { Code = "B-2", UniqueNo = "U-200", ProjectInCodeNo = 2, CpmComponentState = ready, RfidCount = 1 },
+        var bound = Seed(
+            new CpmComponent { Code = "B-2", UniqueNo = "U-200", ProjectInCodeNo = 2, CpmComponentState = ready },
             new CpmComponent { Code = "A-1", UniqueNo = "U-100", ProjectInCodeNo = 1, CpmComponentState = ready, ProjectId = project.Id },
-            new CpmComponent { Code = "A-3", UniqueNo = "U-300" });
+            new CpmComponent { Code = "A-3", UniqueNo = "U-300" })[0];
+        await CallAsync(Node, "Create", new { input = new { code = "T1", componentId = bound.Id } });
 
         async Task<string[]> CodesAsync(object input) => Names(await CallAsync(Node, "GetComponentList", new { input }), "code");
         var all = await CallAsync(Node, "GetComponentList", new { input = new { filter = " " } });
