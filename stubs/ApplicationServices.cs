@@ -59,12 +59,18 @@ public abstract class ReadOnlyAppService<TEntity, TEntityDto, TKey, TGetListInpu
 
     public virtual async Task<PagedResultDto<TEntityDto>> GetListAsync(TGetListInput input)
     {
-        CheckPolicy(GetListPolicyName);
+        await CheckGetListPolicyAsync();
         var query = await Repository.GetQueryableAsync();
         var totalCount = await AsyncExecuter.CountAsync(query);
         query = string.IsNullOrWhiteSpace(input.Sorting) ? ApplyDefaultSorting(query) : query.OrderBy(input.Sorting);
         var entities = await AsyncExecuter.ToListAsync(query.Skip(input.SkipCount).Take(input.MaxResultCount));
         return new PagedResultDto<TEntityDto>(totalCount, await MapToGetListOutputDtosAsync(entities));
+    }
+
+    protected virtual Task CheckGetListPolicyAsync()
+    {
+        CheckPolicy(GetListPolicyName);
+        return Task.CompletedTask;
     }
 
     protected virtual Task<TEntity> GetEntityByIdAsync(TKey id) => ((IRepository<TEntity, TKey>)Repository).GetAsync(id);

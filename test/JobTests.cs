@@ -135,9 +135,12 @@ public class JobTests : HostTests
         var component = Seed(new CpmComponent { Code = "C-1", UniqueNo = "U-100" })[0];
         var storage = Seed(new PrefabricationYardStorage { Name = "Yard 1" })[0];
         var client = Seed(new ComponentTrackClient { Name = "Crane" })[0];
-        var record = Seed(new ComponentTrackRecord { ComponentId = component.Id, StorageId = storage.Id, ClientId = client.Id, Nodes = "[\"T1\",\"T2\"]" })[0];
+        var record = Seed(new ComponentTrackRecord { ComponentId = component.Id, StorageId = storage.Id, ClientId = client.Id, Nodes = "[\"T1\",\"T2\"]" },
+            new ComponentTrackRecord { ComponentId = UnknownId, Nodes = "[]" })[0];
 
-        var listed = (await CallAsync(Record, "GetList", new { }))["items"][0];
+        var items = (await CallAsync(Record, "GetList", new { }))["items"].AsArray();
+        var listed = items.Single(x => (Guid)x["id"] == record.Id);
+        Assert.Null((string)items.Single(x => x != listed)["componentCode"]);
         Assert.Equal(["U-100", "Yard 1", "Crane"], new[] { "componentCode", "storageName", "clientName" }.Select(x => (string)listed[x]));
         Assert.Equal("[\"T1\",\"T2\"]", (await CallAsync(Record, "Get", new { id = record.Id }))["nodes"].ToJsonString());
     }
@@ -161,5 +164,15 @@ public class JobTests : HostTests
         Revoke("ComponentTrack.ComponentTrackAreaGroup.Create");
         await CallAsync(Group, "Create", new { input = new { name = "North" } }, HttpStatusCode.Forbidden);
         Assert.Equal(0, (int)(await CallAsync(Group, "GetList", new { }))["totalCount"]);
+    }
+
+    [Fact]
+    public async Task A_caller_without_a_list_permission_is_refused_the_all_list()
+    {
+        foreach (var (service, body) in new[] { (Group, (object)new { }), (Area, new { groupId = UnknownId }), (Node, new { componentId = UnknownId }) })
+        {
+            Revoke("ComponentTrack." + service);
+            await CallAsync(service, "GetAllList", body, HttpStatusCode.Forbidden);
+        }
     }
 }

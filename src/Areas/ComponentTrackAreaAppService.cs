@@ -68,6 +68,8 @@ namespace Zalvotia.Ics.ComponentTrack.Areas
 
         public virtual async Task<ListResultDto<ComponentTrackAreaDto>> GetAllListAsync(Guid groupId)
         {
+            await CheckGetListPolicyAsync().ConfigureAwait(false);
+
             var query = (await _repository.GetQueryableAsync().ConfigureAwait(false)).Where(x => x.GroupId == groupId);
 
             var list = await _repository.AsyncExecuter.ToListAsync(query).ConfigureAwait(false);

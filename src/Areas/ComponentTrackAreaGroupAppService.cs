@@ -28,6 +28,8 @@ namespace Zalvotia.Ics.ComponentTrack.Areas
         }
         public async Task<ListResultDto<ComponentTrackAreaGroupDto>> GetAllListAsync()
         {
+            await CheckGetListPolicyAsync().ConfigureAwait(false);
+
             var list = await _repository.GetListAsync().ConfigureAwait(false);
 
             return new ListResultDto<ComponentTrackAreaGroupDto>(await MapToGetListOutputDtosAsync(list).ConfigureAwait(false));

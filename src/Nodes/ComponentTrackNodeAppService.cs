@@ -56,6 +56,8 @@ namespace Zalvotia.Ics.ComponentTrack.Nodes
         /// </summary>
         public virtual async Task<ListResultDto<ComponentTrackNodeDto>> GetAllListAsync(Guid componentId)
         {
+            await CheckGetListPolicyAsync().ConfigureAwait(false);
+
             var queryable = await Repository.GetQueryableAsync().ConfigureAwait(false);
 
             var query = queryable.Where(x => x.ComponentId == componentId);

@@ -67,7 +67,7 @@ public class ComponentTrackRecordAppService :
             // An empty ComponentId is skipped and ComponentCode keeps its mapped value.
             if (dto.ComponentId != Guid.Empty)
             {
-                var component = await _componentRepository.GetAsync(dto.ComponentId);
+                var component = await _componentRepository.FindAsync(x => x.Id == dto.ComponentId);
                 if (component != null)
                     dto.ComponentCode = component.UniqueNo;
             }
