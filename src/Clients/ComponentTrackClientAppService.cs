@@ -49,10 +49,10 @@ namespace Zalvotia.Ics.ComponentTrack.Clients
             var areaGroups = await _areaGroupRepository.GetListAsync().ConfigureAwait(false);
             foreach (var dto in dtos)
             {
-                var areaGruoup = areaGroups.FirstOrDefault(x => x.Id == dto.GroupId);
-                if (areaGruoup != null)
+                var areaGroup = areaGroups.FirstOrDefault(x => x.Id == dto.GroupId);
+                if (areaGroup != null)
                 {
-                    dto.GroupName = areaGruoup.Name;
+                    dto.GroupName = areaGroup.Name;
                 }
             }
             return dtos;
@@ -62,10 +62,10 @@ namespace Zalvotia.Ics.ComponentTrack.Clients
             var dto = await base.MapToGetOutputDtoAsync(entity).ConfigureAwait(false);
             // Unlike the list path, this queries only the one group matching the client's GroupId;
             // when none exists the DTO is returned without a GroupName.
-            var areaGruoup = await _areaGroupRepository.FindAsync(x => x.Id == dto.GroupId).ConfigureAwait(false);
-            if (areaGruoup != null)
+            var areaGroup = await _areaGroupRepository.FindAsync(x => x.Id == dto.GroupId).ConfigureAwait(false);
+            if (areaGroup != null)
             {
-                dto.GroupName = areaGruoup.Name;
+                dto.GroupName = areaGroup.Name;
             }
             return dto;
         }
