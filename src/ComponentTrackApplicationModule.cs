@@ -16,7 +16,7 @@ namespace Zalvotia.Ics.ComponentTrack;
     typeof(AbpDddApplicationModule),
     typeof(AbpAutoMapperModule)
     )]
-//Zalvotia.Ics.ComponentTrack ve Zalvotia.Ics.PrefabricationYard arasýnda döngüsel baðýmlýlýk olmaması için Application içinde modül çaðýrýyoruz.
+//Zalvotia.Ics.ComponentTrack ve Zalvotia.Ics.PrefabricationYard arasında döngüsel bağımlılık olmaması için Application içinde modül çağırıyoruz.
 [DependsOn(typeof(PrefabricationYardApplicationModule))]
 public class ComponentTrackApplicationModule : AbpModule
 {
