@@ -8,7 +8,7 @@ using Zalvotia.Ics.PrefabricationYard.Storages;
 using Zalvotia.Ics.ProjectManagement.Projects;
 using Xunit;
 
-public class JobTests : HostTests
+public class ComponentTrackServiceTests : HostTests
 {
     private const string Group = "ComponentTrackAreaGroup", Area = "ComponentTrackArea", Client = "ComponentTrackClient",
         Node = "ComponentTrackNode", Record = "ComponentTrackRecord", Rfid = "ComponentTrackRfidCurrent";
